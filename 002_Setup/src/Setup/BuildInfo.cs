@@ -1,0 +1,4 @@
+public static class BuildInfo
+{
+    public const string Version = "1.0.2";
+}
