@@ -10,12 +10,12 @@ namespace EvnoLio
         [STAThread]
         public static void Main(string[] args)
         {
-            L.Init();
+            Localizer.Init();
             if (!Environment.Is64BitOperatingSystem)
             {
-                MessageBox.Show(L.S("Norreria 需要 64 位 Windows 10 或更高版本。",
+                MessageBox.Show(Localizer.S("Norreria 需要 64 位 Windows 10 或更高版本。",
                     "Norreria requires 64-bit Windows 10 or later."),
-                    L.S("Norreria 安装", "EvnoLio"),
+                    Localizer.S("Norreria 安装", "EvnoLio"),
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
