@@ -30,7 +30,7 @@ namespace EvnoLio
             Theme.Quality(e.Graphics);
             Rectangle pill = new Rectangle(4, 9, Width - 9, Height - 19);
             Theme.StrokeRound(e.Graphics, pill, pill.Height / 2, Enabled ? Theme.Soft : Color.FromArgb(73, 66, 58), 1f);
-            using (Font font = Theme.Latin(8.5f))
+            using (Font font = Theme.Latin(11f))
             {
                 Theme.TextCenter(e.Graphics, Localizer.IsZh ? "EN" : "中文", font, Enabled ? Theme.Cream : Theme.Soft, pill);
             }

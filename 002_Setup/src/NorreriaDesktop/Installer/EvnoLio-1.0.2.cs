@@ -293,7 +293,7 @@ namespace EvnoLio {
             Theme.Quality(e.Graphics);
             var card = new Rectangle(0, 0, Width - 1, Height - 1);
             Theme.FillRound(e.Graphics, card, 12, Theme.Card); Theme.StrokeRound(e.Graphics, card, 12, Theme.Line, 1f);
-            using (var f = Theme.Latin(10f, FontStyle.Bold))
+            using (var f = Theme.Latin(12f, FontStyle.Bold))
                 TextRenderer.DrawText(e.Graphics, string.Format("{0:00}", Index), f, new Rectangle(16, 14, 60, 18), Theme.Accent, TextFormatFlags.SingleLine | TextFormatFlags.NoPadding);
             using (var f = Theme.F(11.5f, FontStyle.Bold))
                 TextRenderer.DrawText(e.Graphics, Title, f, new Rectangle(16, 38, Width - 32, 22), Theme.Ink, TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPadding);
@@ -306,7 +306,7 @@ namespace EvnoLio {
         TextBox box = new TextBox();
         public PathField() {
             DoubleBuffered = true; BackColor = Theme.Paper;
-            box.BorderStyle = BorderStyle.None; box.BackColor = Theme.Card; box.ForeColor = Theme.Ink; box.Font = Theme.Latin(11f); Controls.Add(box);
+            box.BorderStyle = BorderStyle.None; box.BackColor = Theme.Card; box.ForeColor = Theme.Ink; box.Font = Theme.Latin(14f); Controls.Add(box);
         }
         public override string Text { get { return box.Text; } set { box.Text = value; } }
         protected override void OnMouseDown(MouseEventArgs e) { box.Focus(); base.OnMouseDown(e); }

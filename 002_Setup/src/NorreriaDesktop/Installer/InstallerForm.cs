@@ -89,8 +89,8 @@ namespace EvnoLio {
             if (step == 0) ShowStep(1);
             else if (step == 1) StartInstall();
             else if (step == 3) {
-                string exe = Path.Combine(installed.TargetDir, "Norreria.exe");
-                if (installed.LaunchAfter) try { Process.Start(new ProcessStartInfo(exe) { WorkingDirectory = installed.TargetDir }); } catch { }
+                if (installed != null && installed.LaunchAfter)
+                    try { Process.Start(new ProcessStartInfo(Path.Combine(installed.TargetDir, "Norreria.exe")) { WorkingDirectory = installed.TargetDir }); } catch { }
                 Close();
             }
         }
