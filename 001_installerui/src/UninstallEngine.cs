@@ -7,7 +7,7 @@ namespace EvnoLio
 {
     public static class UninstallEngine
     {
-        public static void Uninstall(string dir, Action<int, string> report)
+        public static bool Uninstall(string dir, Action<int, string> report)
         {
             report(3, Localizer.S("正在关闭 Norreria", "Closing Norreria"));
             SetupUtil.KillApp();
@@ -18,8 +18,8 @@ namespace EvnoLio
             report(14, Localizer.S("正在清理注册信息", "Cleaning registry entries"));
             SetupUtil.RemoveRegistry();
 
-            if (!Directory.Exists(dir)) { report(100, Localizer.S("应用已经移除", "Application files removed")); return; }
-            if (!File.Exists(Path.Combine(dir, "Norreria.exe"))) { report(100, Localizer.S("应用已经移除", "Application files removed")); return; }
+            if (!Directory.Exists(dir)) { report(100, Localizer.S("应用已经移除", "Application files removed")); return false; }
+            if (!File.Exists(Path.Combine(dir, "Norreria.exe"))) { report(100, Localizer.S("应用已经移除", "Application files removed")); return false; }
             string self = Path.GetFullPath(Application.ExecutablePath);
             string[] files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories);
             int total = files.Length; if (total < 1) total = 1;
@@ -38,6 +38,7 @@ namespace EvnoLio
                 try { Directory.Delete(d, false); } catch { }
             }
             report(100, Localizer.S("卸载完成", "Uninstall complete"));
+            return true;
         }
 
         static void TryDelete(string path)

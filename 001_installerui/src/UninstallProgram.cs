@@ -18,8 +18,9 @@ namespace EvnoLio
             string dir = Path.GetDirectoryName(Application.ExecutablePath);
             if (silent)
             {
-                try { UninstallEngine.Uninstall(dir, (p, s) => { }); } catch { System.Environment.Exit(1); }
-                UninstallEngine.StartCleanup(dir);
+                bool removed = false;
+                try { removed = UninstallEngine.Uninstall(dir, (p, s) => { }); } catch { System.Environment.Exit(1); }
+                if (removed) UninstallEngine.StartCleanup(dir);
                 System.Environment.Exit(0);
             }
             Application.EnableVisualStyles();

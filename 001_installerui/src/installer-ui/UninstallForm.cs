@@ -275,11 +275,11 @@ namespace EvnoLio
                     try { BeginInvoke(new Action<int, string>(delegate(int p, string s) { progress.SetProgress(p, s); }), pct, status); }
                     catch { }
                 };
-                UninstallEngine.Uninstall(target, report);
+                bool done = UninstallEngine.Uninstall(target, report);
                 BeginInvoke(new Action(delegate
                 {
                     working = false;
-                    removed = true;
+                    removed = done;
                     languageSwitch.Enabled = true;
                     ShowStep(2);
                 }));
