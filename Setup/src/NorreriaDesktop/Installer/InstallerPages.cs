@@ -1,14 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Drawing.Text;
-using System.Globalization;
-using System.IO;
-using System.IO.Compression;
 using System.Windows.Forms;
-using Microsoft.Win32;
 
 namespace EvnoLio {
     /// <summary>安装向导左侧栏：Logo、标语与步骤指示。</summary>
@@ -59,63 +52,6 @@ namespace EvnoLio {
                 TextRenderer.DrawText(e.Graphics, "v1.0.0   ·   Windows x64", f, new Rectangle(28, Height - 44, 220, 18), Color.FromArgb(118, 108, 96), TextFormatFlags.NoPadding);
             // 右下角 Logo 水印
             Theme.Logo(e.Graphics, new Rectangle(Width - 50, Height - 126, 88, 88), Color.FromArgb(47, 42, 36), Color.FromArgb(55, 49, 42));
-        }
-    }
-
-    /// <summary>安装界面可切换中英文；优先使用已保存的选择，否则跟随系统。</summary>
-    public static class L {
-        const string NorreriaKey = @"Software\Norreria";
-        static bool? current;
-
-        public static bool IsZh {
-            get {
-                if (!current.HasValue) current = Detect();
-                return current.Value;
-            }
-        }
-        public static string Code { get { return IsZh ? "zh" : "en"; } }
-        public static string S(string zh, string en) { return IsZh ? zh : en; }
-        public static void Init() { if (!current.HasValue) current = Detect(); }
-
-        public static void Toggle() { Set(!IsZh); }
-
-        public static void Set(bool zh) {
-            current = zh;
-            try {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(NorreriaKey))
-                    if (key != null) key.SetValue("SetupLanguage", Code);
-            } catch { }
-        }
-
-        /// <summary>把当前语言写入 HKLM，供安装后的应用读取。</summary>
-        public static void SaveForInstall() {
-            try {
-                using (RegistryKey root = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, RegistryView.Registry64))
-                using (RegistryKey key = root.CreateSubKey(NorreriaKey))
-                    if (key != null) key.SetValue("Language", Code);
-            } catch { }
-        }
-
-        static bool Detect() {
-            string saved = ReadValue(Microsoft.Win32.RegistryHive.CurrentUser, "SetupLanguage")
-                ?? ReadValue(Microsoft.Win32.RegistryHive.LocalMachine, "Language");
-            if (saved != null && saved.StartsWith("zh", StringComparison.OrdinalIgnoreCase)) return true;
-            if (saved != null && saved.StartsWith("en", StringComparison.OrdinalIgnoreCase)) return false;
-            try {
-                string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-                return string.Equals(code, "zh", StringComparison.OrdinalIgnoreCase);
-            } catch { return true; }
-        }
-
-        static string ReadValue(Microsoft.Win32.RegistryHive hive, string name) {
-            try {
-                using (RegistryKey root = RegistryKey.OpenBaseKey(hive, RegistryView.Registry64))
-                using (RegistryKey key = root.OpenSubKey(NorreriaKey)) {
-                    if (key == null) return null;
-                    object value = key.GetValue(name);
-                    return value == null ? null : Convert.ToString(value);
-                }
-            } catch { return null; }
         }
     }
 
