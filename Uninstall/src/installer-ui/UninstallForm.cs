@@ -239,7 +239,7 @@ namespace EvnoLio
             if (value == 2)
             {
                 primary.Visible = true;
-                primary.Bounds = new Rectangle(642 - 194, 500, 160, 46);
+                primary.Bounds = new Rectangle(448, 500, 160, 46);
                 secondary.Visible = false;
             }
             UpdateButtons();
@@ -268,18 +268,16 @@ namespace EvnoLio
         {
             try
             {
-                string target = dir;
                 Action<int, string> report = delegate(int pct, string status)
                 {
                     if (IsDisposed) return;
                     try { BeginInvoke(new Action<int, string>(delegate(int p, string s) { progress.SetProgress(p, s); }), pct, status); }
                     catch { }
                 };
-                bool done = UninstallEngine.Uninstall(target, report);
+                removed = UninstallEngine.Uninstall(dir, report);
                 BeginInvoke(new Action(delegate
                 {
                     working = false;
-                    removed = done;
                     languageSwitch.Enabled = true;
                     ShowStep(2);
                 }));
