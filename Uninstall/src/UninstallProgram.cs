@@ -19,9 +19,9 @@ namespace EvnoLio
             if (silent)
             {
                 bool removed = false;
-                try { removed = UninstallEngine.Uninstall(dir, (p, s) => { }); } catch { System.Environment.Exit(1); }
+                try { removed = UninstallEngine.Uninstall(dir, (p, s) => { }); } catch { Environment.Exit(1); }
                 if (removed) UninstallEngine.StartCleanup(dir);
-                System.Environment.Exit(0);
+                Environment.Exit(0);
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
