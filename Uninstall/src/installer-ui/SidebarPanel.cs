@@ -114,7 +114,7 @@ namespace EvnoLio
                     TextFormatFlags.Left | TextFormatFlags.NoPadding);
             }
 
-            Theme.Logo(e.Graphics, new Rectangle(Width - 50, Height - 126, 88, 88), Color.FromArgb(47, 42, 36), Color.FromArgb(55, 49, 42));
+            Theme.Logo(e.Graphics, new Rectangle(Width - 50, Height - 126, 88, 88), Theme.Ink, Color.FromArgb(55, 49, 42));
         }
     }
 }

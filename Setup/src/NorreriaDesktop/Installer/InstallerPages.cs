@@ -51,7 +51,7 @@ namespace EvnoLio {
             using (var f = Theme.Latin(8f, FontStyle.Regular))
                 TextRenderer.DrawText(e.Graphics, "v1.0.0   ·   Windows x64", f, new Rectangle(28, Height - 44, 220, 18), Color.FromArgb(118, 108, 96), TextFormatFlags.NoPadding);
             // 右下角 Logo 水印
-            Theme.Logo(e.Graphics, new Rectangle(Width - 50, Height - 126, 88, 88), Color.FromArgb(47, 42, 36), Color.FromArgb(55, 49, 42));
+            Theme.Logo(e.Graphics, new Rectangle(Width - 50, Height - 126, 88, 88), Theme.Ink, Color.FromArgb(55, 49, 42));
         }
     }
 
@@ -111,7 +111,7 @@ namespace EvnoLio {
             using (var fill = new SolidBrush(Theme.Line)) e.Graphics.FillRectangle(fill, 48, 350, 532, 1);
             using (var f = Theme.F(10f))
                 TextRenderer.DrawText(e.Graphics, Localizer.S("建议关闭正在运行的 Norreria。安装会覆盖应用文件，但不会触碰你的项目数据。", "Close Norreria before installing. Setup replaces app files but never touches your project data."), f, new Rectangle(48, 365, 532, 42), Theme.Soft, TextFormatFlags.WordBreak | TextFormatFlags.NoPadding);
-            Theme.Logo(e.Graphics, new Rectangle(500, 30, 72, 72), Color.FromArgb(251, 249, 246), Color.FromArgb(236, 231, 223));
+            Theme.Logo(e.Graphics, new Rectangle(500, 30, 72, 72), Theme.Card, Color.FromArgb(236, 231, 223));
         }
     }
     /// <summary>安装选项页：安装路径 + 两个开关 + 信息卡。</summary>
@@ -170,7 +170,7 @@ namespace EvnoLio {
         }
         public int BarValue { get { return barValue; } set { barValue = value; Invalidate(new Rectangle(48, 268, 532, 14)); } }
         public void SetProgress(int value, string status, string file) {
-            Percent.Text = value.ToString() + "%"; Ring.Value = value; BarValue = value; Status.Text = status; FileLabel.Text = file;
+            Percent.Text = value + "%"; Ring.Value = value; BarValue = value; Status.Text = status; FileLabel.Text = file;
         }
         public void ApplyLanguage() { Status.Text = Localizer.S("正在准备安装", "Preparing to install"); ApplyFonts(); Invalidate(); }
         public void ApplyFonts() { Percent.Font = Theme.Latin(58f, FontStyle.Bold); Status.Font = Theme.F(12f); FileLabel.Font = Theme.F(9.5f); }
